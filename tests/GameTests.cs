@@ -39,18 +39,19 @@ public class GameTests {
     }
 
     [Fact]
-    public void CtrlArrowSwapsTheTwoCellsAheadUnlessTheFarOneIsOffTheBoard() {
+    public void CtrlUpSwapsTheTwoCellsAheadUnlessTheFarOneIsOffTheBoard() {
+        GameObject near = Board[0, 1], far = Board[0, 2];
+        Play.Frame(game, KeyCode.LeftControl, KeyCode.UpArrow);
+        Assert.Same(far, Board[0, 1]);
+        Assert.Same(near, Board[0, 2]);
+        Assert.Equal(new Vector3(0, 1, 5), far.transform.position);
+        Assert.Equal(new Vector3(0, 2, 5), near.transform.position);
+        Assert.Equal(new Vector3(0, 0, 0), game.player.transform.position);
         game.player.transform.position = new Vector3(0, 2, 0);
         var before = (GameObject[,])Board.Clone();
+        Play.Frame(game);
         Play.Frame(game, KeyCode.LeftControl, KeyCode.UpArrow);
         Assert.Equal(before, Board);
-        GameObject near = Board[0, 1], far = Board[0, 0];
-        Play.Frame(game, KeyCode.LeftControl, KeyCode.DownArrow);
-        Assert.Same(far, Board[0, 1]);
-        Assert.Same(near, Board[0, 0]);
-        Assert.Equal(new Vector3(0, 1, 5), far.transform.position);
-        Assert.Equal(new Vector3(0, 0, 5), near.transform.position);
-        Assert.Equal(new Vector3(0, 2, 0), game.player.transform.position);
     }
 
     void CollectCoin() {
