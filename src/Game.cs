@@ -142,6 +142,7 @@ public class Game : MonoBehaviour {
 
     void resetGame() {
         Destroy(moneda);
+        foreach (GameObject cell in board) Destroy(cell);
         // Start builds a new board array and new cells, and rescales the camera; score is not
         // reset here.
         Start();

@@ -76,6 +76,7 @@ public class GameTests {
         Play.Frame(game, KeyCode.R);
         Assert.NotSame(coin, Coin);
         foreach (var cell in Board) Assert.DoesNotContain(cell, board.Cast<GameObject>());
+        foreach (var cell in board) Assert.DoesNotContain(cell, UnityEngine.Object.scene);
         Assert.Equal(10, Play.Get<int>(game, "score"));
     }
 
