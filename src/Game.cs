@@ -25,7 +25,7 @@ public class Game : MonoBehaviour {
             for (int j = 0; j < height; ++j) {
                 board[i, j] = Instantiate(cellPrefab, new Vector3(i, j, 5), Quaternion.identity);
                 // Set random color for the cell
-                float c = colorValues[Random.Range(0, 5)];
+                float c = colorValues[Random.Range(0, colorValues.Length)];
                 Color cellColor = new Color(c, c, c, 1.0f);
                 // Shades come only from colorValues, so adjacent shades differ by 0.25;
                 // validMove's 0.3 tolerance therefore allows a step to the same shade or one step
