@@ -86,7 +86,7 @@ public class Game : MonoBehaviour {
         // position before this frame's move, so a coin is collected one frame after the player
         // lands on it.
         if ((int)monedaPos.x == (int)playerPos.x) {
-            if ((int)moneda.transform.position.y == (int)playerPos.y) {
+            if ((int)monedaPos.y == (int)playerPos.y) {
                 agafarMoneda();
             }
         }
